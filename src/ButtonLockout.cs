@@ -68,9 +68,9 @@ public class ButtonLockout : MonoBehaviour
         double clOut = 0.0; double theOut = 0.0;
 
         //Wells
-        double wellBonus = (double)wellOutput * (double)totalWells * 0.5;
-        if ((double)wellBonus < 1.5 * (double)wellOutput) wOut = wellBonus;
-        else wOut = 1.5 * (double)wellOutput;
+        double wellBonus = wellOutput * totalWells * 0.5;
+        if (wellBonus < 1.5 * wellOutput) wOut = wellBonus;
+        else wOut = 1.5 * wellOutput;
         // Wells stay available while capped supply is at least the value in aWat, or when none
         // have been built yet; wells need no unlock.
         if (wOut >= ui_tracker.aWat || totalWells < 1)
@@ -83,9 +83,9 @@ public class ButtonLockout : MonoBehaviour
         }
 
         //Markets
-        double mktBonus = (double)marketOutput * (double)totalMarkets * 0.5;
-        if ((double)mktBonus < 1.5 * (double)marketOutput) marOut = mktBonus;
-        else marOut = 1.5 * (double)marketOutput;
+        double mktBonus = marketOutput * totalMarkets * 0.5;
+        if (mktBonus < 1.5 * marketOutput) marOut = mktBonus;
+        else marOut = 1.5 * marketOutput;
         // Never enabled before the market unlock, even with zero markets built.
         if ((marOut > ui_tracker.aFoo && market_unlock) || (totalMarkets < 1 && market_unlock))
         {
@@ -97,9 +97,9 @@ public class ButtonLockout : MonoBehaviour
         }
 
         //SChools
-        double scBonus = (double)schoolOutput * (double)totalSchools * 0.2;
-        if ((double)scBonus < 1.5 * (double)schoolOutput) scOut = scBonus;
-        else scOut = 1.5 * (double)schoolOutput;
+        double scBonus = schoolOutput * totalSchools * 0.2;
+        if (scBonus < 1.5 * schoolOutput) scOut = scBonus;
+        else scOut = 1.5 * schoolOutput;
         if ((scOut > ui_tracker.aEdu && school_unlock) || (totalSchools < 1 && school_unlock))
         {
             enableSchools();
@@ -110,9 +110,9 @@ public class ButtonLockout : MonoBehaviour
         }
 
         //Clinics
-        double clBonus = (double)clinicOutput * (double)totalClinics * 0.15;
-        if ((double)clBonus < 1.5 * (double)clinicOutput) clOut = clBonus;
-        else clOut = 1.5 * (double)clinicOutput;
+        double clBonus = clinicOutput * totalClinics * 0.15;
+        if (clBonus < 1.5 * clinicOutput) clOut = clBonus;
+        else clOut = 1.5 * clinicOutput;
         if ((clOut > ui_tracker.aHea && clinic_unlock) || (totalClinics < 1 && clinic_unlock))
         {
             enableClinics();
@@ -123,9 +123,9 @@ public class ButtonLockout : MonoBehaviour
         }
 
         //Theatres
-        double thBonus = (double)theatreOutput * (double)totalTheatres * 0.10;
-        if ((double)thBonus < 1.5 * (double)theatreOutput) theOut = thBonus;
-        else theOut = 1.5 * (double)theatreOutput;
+        double thBonus = theatreOutput * totalTheatres * 0.10;
+        if (thBonus < 1.5 * theatreOutput) theOut = thBonus;
+        else theOut = 1.5 * theatreOutput;
         if ((theOut > ui_tracker.aEnt && theatre_unlock) || (totalTheatres < 1 && theatre_unlock))
         {
             enableTheatres();
