@@ -255,9 +255,9 @@ public class BuildingPlacer : MonoBehaviour
         {
             // Depth equal to the camera height makes ScreenToWorldPoint land near the ground plane
             // for a top-down camera.
-            Vector3 nTransform = Input.mousePosition;
-            nTransform.z += cam.transform.position.y;
-            Vector3 pos = cam.ScreenToWorldPoint(nTransform);
+            Vector3 screenPoint = Input.mousePosition;
+            screenPoint.z += cam.transform.position.y;
+            Vector3 pos = cam.ScreenToWorldPoint(screenPoint);
             // Snaps the held copy onto the ground plane at y = 0.
             pos.y = 0;
 
